@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Web;
 using System.Windows.Forms;
-using IxneMex.CloudLicense;
 
 namespace IxneMex.License {
     public class LicensingControlNamedUser : LicensingControl {

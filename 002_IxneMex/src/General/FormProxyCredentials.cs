@@ -34,6 +34,10 @@ namespace IxneMex.General
             this.textBoxServerAddress.Text = serverName;
         }
 
+        public FormProxyCredentials(string userName, string password)
+            : this("", userName, password)
+        { }
+
         public FormProxyCredentials()
         {
             InitializeComponent();
