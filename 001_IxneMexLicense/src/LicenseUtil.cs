@@ -601,8 +601,8 @@ namespace IxneMex.License
 					if(fileName.EndsWith(".RTF") || fileName.EndsWith(".TXT"))
 					{
 						// build the license name for the config file
-                        FileInfo fileInfo = new FileInfo(fileName);
-                        string name = fileInfo.Name;
+                        FileInfo fileInfo = new FileInfo(rawFileName.Trim());
+                        string name = fileInfo.Name.ToUpper();
 
 						stampProperty = name.Replace(".", "").Replace(" ", "");
 						
