@@ -294,13 +294,13 @@ namespace IxneMex.MultiDragListBox
                 this.OnDropped(e);
 
                 // raise the paired event in the source
-                if (op != DropOperation.CopyToHere)
+                if (op != DropOperation.Reorder)
                 {
                     e = new DroppedEventArgs();
-                    // A move from another list reports MovedToThere to the source. A reorder
-                    // reports MovedToAnother to the source, which is this same control, so a
-                    // reorder raises Dropped on it twice.
-                    e.Operation = (op == DropOperation.MoveToHere ? DropOperation.MovedToThere : DropOperation.MovedToAnother);
+                    // A move to another list reports MoveFromHere to the source and a copy reports
+                    // CopyFromHere. A reorder's source is this same control, which already got
+                    // Reorder, so it raises no second event.
+                    e.Operation = (op == DropOperation.MoveToHere ? DropOperation.MoveFromHere : DropOperation.CopyFromHere);
                     e.Source = source;
                     e.Target = this;
                     e.DroppedItems = dragItems;
