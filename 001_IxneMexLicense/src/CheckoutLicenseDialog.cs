@@ -156,7 +156,7 @@ namespace IxneMex.License {
             machineIdentifierTextBox.Text = machineIdentifier;
             
             licenseHolderCodeTextBox.Text = properties.getProperty("licenseHolderCode").Trim();
-            serverAddressTextBox.Text = properties.getProperty("licenseServer").Trim();
+            serverAddressTextBox.Text = properties.getProperty("serverAddress").Trim();
             
             // The match ignores case and surrounding spaces, so " internal " selects Internal. Any
             // other value, including a missing one, falls back to External.

@@ -144,7 +144,7 @@ namespace IxneMex.License
             this.licensingController = new LicensingController();
 
             productKeyTextBox.Text = properties.getProperty("licenseHolderCode").Trim();
-            serverAddressTextBox.Text = properties.getProperty("licenseServer").Trim();
+            serverAddressTextBox.Text = properties.getProperty("serverAddress").Trim();
             // The match ignores case and surrounding spaces. Any other value, including an empty
             // one, selects the internet source. Setting Checked raises the radio handlers, which
             // update the related controls.

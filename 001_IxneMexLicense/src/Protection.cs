@@ -740,7 +740,7 @@ namespace IxneMex.License
                 if (properties.getProperty("serverType").Equals("EXTERNAL"))
                 {
                     LicenseAuthorityService licenseAuthorityService = new LicenseAuthorityService();
-                    licenseAuthorityService.Url = "http://" + properties.getProperty("licenseServer") + "/axis/services/LicenseService?wsdl";
+                    licenseAuthorityService.Url = "http://" + properties.getProperty("serverAddress") + "/axis/services/LicenseService?wsdl";
 
                     if (properties.getProperty("useProxy").Trim().ToUpper().Equals("TRUE"))
                     {
@@ -795,7 +795,7 @@ namespace IxneMex.License
                 else
                 {
                     LicenseUtil licenseUtil = new LicenseUtil();
-                    result = licenseUtil.checkinConcurrentLicense(properties.getProperty("licenseServer"), machineIdentifier);
+                    result = licenseUtil.checkinConcurrentLicense(properties.getProperty("serverAddress"), machineIdentifier);
                 }
 
                 if (result.StartsWith("FAILED"))
