@@ -65,9 +65,9 @@ namespace IxneMex.License
 		
 		public static string DetermineAppPath(bool vistaCompliance)
 		{
-			string workingPath = AppDomain.CurrentDomain.BaseDirectory.ToUpper();
+			string workingPath = AppDomain.CurrentDomain.BaseDirectory;
 	
-			if(vistaCompliance && workingPath.StartsWith("C:\\PROGRAM FILES\\"))
+			if(vistaCompliance && workingPath.ToUpper().StartsWith("C:\\PROGRAM FILES\\"))
 			{
 				return Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "\\PELRIMEX Engineering\\Slot3D2013\\EnterpriseManager";
 			}
@@ -213,7 +213,7 @@ namespace IxneMex.License
 					send += curSocket.Send(Encoding.ASCII.GetBytes(MESSAGE_TERMINATOR));
 					
 					// Receive acknowledgement sent back from server
-					int ssRef = curSocket.Receive(res);
+					int ssRef = curSocket.Receive(res, MESSAGE_ACKNOWLEDGEMENT.Length, SocketFlags.None);
 					confirmed = (Encoding.ASCII.GetString(res, 0, ssRef).StartsWith(MESSAGE_ACKNOWLEDGEMENT));
 				}
 				catch(Exception e)
