@@ -54,7 +54,17 @@ namespace IxneMex.Tests
         {
             if (steps.Count == 0)
                 return;
-            foreach (Form form in ToList(Application.OpenForms))
+            List<Form> forms;
+            try
+            {
+                forms = ToList(Application.OpenForms);
+            }
+            catch (InvalidOperationException)
+            {
+                // The wait dialog opens and closes on a thread of its own; try again next tick.
+                return;
+            }
+            foreach (Form form in forms)
             {
                 if (form.Visible && !handled.Contains(form) && steps.Peek().Key(form))
                 {
