@@ -128,7 +128,8 @@ namespace IxneMex.License
             set
             {
                 String[] explanationTokens = value.Split('|');
-                
+                descriptionRichTextBox.Lines = explanationTokens;
+                licenseExplanationGroupBox.Visible = true;
             }
         }
 
@@ -373,11 +374,11 @@ namespace IxneMex.License
 
         /// <summary>
         /// Loads a .lic file chosen by the user. Acceptance is checked first whenever a license
-        /// file path is set.
+        /// file path is set, as for checkout, unless the agreement is handled elsewhere.
         /// </summary>
         protected void processLicenseButton_Click(object sender, EventArgs e)
         {
-            if (licenseFilePath != null && !licenseAcceptanceCheckBox.Checked)
+            if (!IsAgreementHandledElsewhere && licenseFilePath != null && !licenseAcceptanceCheckBox.Checked)
             {
                 MessageBox.Show("You must re-affirm your acceptance of the terms the license agreement(s) " +
                                  "in order to obtain a license.",
