@@ -32,15 +32,24 @@ namespace IxneMex.Tests
             return this;
         }
 
+        /// <summary>A WinForms common dialog (folder or file picker), known by its title.</summary>
+        public DialogScript On(string title, Action<Form> action)
+        {
+            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f.Text == title, action));
+            return this;
+        }
+
         /// <summary>The next message box: its text is kept in Messages and it is closed.</summary>
         public DialogScript Message()
         {
-            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(IsMessageBox, f =>
-            {
-                Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                f.Close();
-            }));
+            steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(IsMessageBox, f => ReadAndClose(f, "")));
             return this;
+        }
+
+        private void ReadAndClose(Form messageBox, string prefix)
+        {
+            Messages.Add(prefix + (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(messageBox));
+            messageBox.Close();
         }
 
         public bool Done { get { return steps.Count == 0; } }
@@ -52,8 +61,6 @@ namespace IxneMex.Tests
 
         private void Step()
         {
-            if (steps.Count == 0)
-                return;
             List<Form> forms;
             try
             {
@@ -66,10 +73,20 @@ namespace IxneMex.Tests
             }
             foreach (Form form in forms)
             {
-                if (form.Visible && !handled.Contains(form) && steps.Peek().Key(form))
+                if (!form.Visible || handled.Contains(form))
+                    continue;
+                if (steps.Count > 0 && steps.Peek().Key(form))
                 {
                     handled.Add(form);
                     steps.Dequeue().Value(form);
+                    return;
+                }
+                if (IsMessageBox(form))
+                {
+                    // A message the script did not expect is kept and closed, so that the test
+                    // fails on it instead of waiting for ever.
+                    handled.Add(form);
+                    ReadAndClose(form, "unexpected: ");
                     return;
                 }
             }
@@ -97,6 +114,16 @@ namespace IxneMex.Tests
         public static void Click(Control root, string name)
         {
             Find<Button>(root, name).PerformClick();
+        }
+
+        /// <summary>Clicks the button of a common dialog, which have no names, by its text.</summary>
+        public static void ClickText(Form dialog, string text)
+        {
+            foreach (Control control in dialog.Controls)
+            {
+                if (control is Button && control.Text == text)
+                    ((Button)control).PerformClick();
+            }
         }
 
         public static string NewFolder()
