@@ -1,12 +1,15 @@
 // STAND-IN for the servers IxneMex talks to, which cannot be had here. One program serves, on
 // this machine:
-//   - the license web service (SOAP: checkoutLicense, renewLicense, checkinLicense), and
+//   - the license web service (SOAP: checkoutLicense, renewLicense, checkinLicense),
 //   - the internal concurrent-license server (TCP, LicenseUtil's MessagePacket protocol on
-//     LicenseUtil.LICENSE_SERVER_PORT),
-// and, as a licence server's stand-in, ALWAYS REFUSES: every answer is a "FAILED! ..." string
-// naming what was asked, and no license data is ever handed out.
-// Every request received is written as one line to the record file, when one is given; a
-// request that arrived through a proxy (an absolute URL in its request line) is marked so.
+//     LicenseUtil.LICENSE_SERVER_PORT), and
+//   - the usage-statistics and error-report web services (SOAP: SubmitUsageStatistics,
+//     SubmitErrorReport), whose submissions are recorded and answered with the empty response.
+// As a licence server's stand-in it ALWAYS REFUSES: every license answer is a "FAILED! ..."
+// string naming what was asked, and no license data is ever handed out.
+// Every request received is written as one line to the record file, when one is given, with
+// every field it carried; a request that arrived through a proxy (an absolute URL in its
+// request line) is marked so.
 //
 // Both listen on the address given: the web services on the port given, the concurrent-license
 // server on LicenseUtil.LICENSE_SERVER_PORT. The web services are answered for any host name in
