@@ -446,12 +446,11 @@ namespace IxneMex.MultiDragListBox
                 {
                     // drag away!
                     DataObject dragData = new DataObject("IDragDropSource", this);
-                    // DoDragDrop does not return until the drop or cancel is done, so the box is
-                    // cleared only afterwards.
-                    DoDragDrop(dragData, DragDropEffects.All);
-
-                    // done with drag so clear the rectangle
+                    // The box is cleared before the drag starts: a drag loop that sends mouse
+                    // moves to this control while DoDragDrop runs (Mono's does) would otherwise
+                    // start a second, nested drag.
                     _dragOriginBox = System.Drawing.Rectangle.Empty;
+                    DoDragDrop(dragData, DragDropEffects.All);
                 }
             }
             catch (Exception ex)
