@@ -108,9 +108,12 @@ namespace IxneMex.General
                 this.Show();
                 this.Refresh();
 
-                // Polls every 100 ms, so closing can lag hideWaitDialog by up to that long.
+                // Polls every 100 ms, so closing can lag hideWaitDialog by up to that long. The
+                // form belongs to this thread, so its messages are processed here, or it is never
+                // painted.
                 while (!this.showDialogBackgroundWorker.CancellationPending)
                 {
+                    Application.DoEvents();
                     System.Threading.Thread.Sleep(100);
                 }
             }
