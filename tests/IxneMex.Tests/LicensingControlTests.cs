@@ -94,7 +94,7 @@ namespace IxneMex.Tests
             ParentDispose(control);
         }
 
-        public static void ParentDispose(Control control)
+        internal static void ParentDispose(Control control)
         {
             control.FindForm().Dispose();
         }
