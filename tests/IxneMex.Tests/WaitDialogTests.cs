@@ -22,13 +22,6 @@ namespace IxneMex.Tests
             return condition();
         }
 
-        private static WaitDialog Shown()
-        {
-            WaitDialog shown = null;
-            Assert.True(Within(() => (shown = Application.OpenForms.OfType<WaitDialog>().FirstOrDefault(f => f.Visible)) != null));
-            return shown;
-        }
-
         [Fact]
         public void ShowsAndPaintsTheCaptionAndMessageUntilHidden()
         {
@@ -39,10 +32,10 @@ namespace IxneMex.Tests
                 bool painted = false;
                 dialog.Controls[0].Paint += delegate { painted = true; };
 
-                dialog.showWaitDialog(parent, 400, 150, "Checking Out License", "", null);
-                Assert.Same(dialog, Shown());
+                dialog.showWaitDialog(parent, 400, 150, "Loading Settings", "", null);
+                Assert.True(Within(() => dialog.Visible));
                 Assert.True(Within(() => painted));
-                Assert.Equal("Checking Out License", dialog.Text);
+                Assert.Equal("Loading Settings", dialog.Text);
                 Assert.Equal("Please wait...", dialog.Controls[0].Text);
 
                 dialog.hideWaitDialog();
@@ -59,9 +52,11 @@ namespace IxneMex.Tests
                 WaitDialogSingleton waitDialog = new WaitDialogSingleton();
                 Assert.False(waitDialog.isWaitDialogInUse());
 
-                waitDialog.showWaitDialog(parent, 400, 150, "Title", "Working on it");
+                waitDialog.showWaitDialog(parent, 400, 150, "Singleton", "Working on it");
                 Assert.True(waitDialog.isWaitDialogInUse());
-                WaitDialog shown = Shown();
+                // Another test's dialog may still be closing, so this one is known by its caption.
+                WaitDialog shown = null;
+                Assert.True(Within(() => (shown = Application.OpenForms.OfType<WaitDialog>().FirstOrDefault(f => f.Visible && f.Text == "Singleton")) != null));
                 Assert.Equal("Working on it", shown.Controls[0].Text);
 
                 waitDialog.hideWaitDialog();
@@ -80,7 +75,7 @@ namespace IxneMex.Tests
                 WaitDialog dialog = new WaitDialog();
                 dialog.showWaitDialog(parent, splash);
 
-                Assert.Same(dialog, Shown());
+                Assert.True(Within(() => dialog.Visible));
                 Assert.Same(splash, ((PictureBox)dialog.Controls.Cast<Control>().Single()).Image);
                 dialog.hideWaitDialog();
                 Assert.True(Within(() => dialog.IsDisposed));
