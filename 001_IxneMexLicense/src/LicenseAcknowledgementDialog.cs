@@ -66,9 +66,9 @@ namespace IxneMex.License
             // acknowledged until it is written again.
             foreach (string file in agreementFiles())
             {
-                FileInfo fileInfo = new FileInfo(file);
+                FileInfo fileInfo = new FileInfo(file.Trim());
                 properties.setProperty("LicenseAcknowledgements",
-                                       fileInfo.Name.Trim().ToUpper().Replace(".", "").Replace(" ", ""),
+                                       LicenseUtil.acknowledgementStampProperty(fileInfo),
                                        fileInfo.LastWriteTime.ToString("o"));
             }
 

@@ -583,6 +583,14 @@ namespace IxneMex.License
 		}
 		
 		
+		// The property under "LicenseAcknowledgements" that holds an agreement file's stamp: its
+		// name in upper case, without dots and spaces. LicenseAcknowledgementDialog stores it.
+		internal static string acknowledgementStampProperty(FileInfo agreementFile)
+		{
+			return agreementFile.Name.ToUpper().Replace(".", "").Replace(" ", "");
+		}
+		
+		
 		public static bool licensesRequireAcknowledgement(PropertiesBase properties, string licensePath)
 		{
 			// Compare the license acknowedgement dates and determine if a re-ack is required
@@ -602,9 +610,8 @@ namespace IxneMex.License
 					{
 						// build the license name for the config file
                         FileInfo fileInfo = new FileInfo(rawFileName.Trim());
-                        string name = fileInfo.Name.ToUpper();
 
-						stampProperty = name.Replace(".", "").Replace(" ", "");
+						stampProperty = acknowledgementStampProperty(fileInfo);
 						
 						// get the modified time-stamp for the license file
                         curTimeStamp = fileInfo.LastWriteTime;
