@@ -27,6 +27,11 @@ namespace IxneMex.MultiDragListBox
         /// SelectedIndexChanged, and saving then would overwrite _selectionSave halfway through.
         /// </summary>
         private bool _restoringSelection;
+        /// <summary>
+        /// This is set while DoDragDrop runs: Mono's drag loop still hands this control a mouse
+        /// move, after the release and before the drop.
+        /// </summary>
+        private bool _dragging;
 
         // drag-drop state
         private VisualCue _visualCue;
@@ -114,8 +119,8 @@ namespace IxneMex.MultiDragListBox
         /// <summary>
         /// Items are removed from the highest index down so the lower indices stay valid.
         /// itemIndexToAdjust drops by one for each removed item before it. Example: with b selected
-        /// at 1 in [a,b,c,d] and a drop at 4, the list becomes [a,b,c,d,b']; removing index 1 moves
-        /// the index from 4 to 3, where b' now sits.
+        /// at 1 in [a,b,c,d] and a drop at 4, removing index 1 leaves [a,c,d] and moves the index
+        /// from 4 to 3, still after d.
         /// </summary>
         public void RemoveSelectedItems(ref int itemIndexToAdjust)
         {
@@ -223,6 +228,13 @@ namespace IxneMex.MultiDragListBox
 
                 // calculate index of where to drop the new items
                 int index = this.DropIndex(drgevent.Y);
+                // A reorder takes the originals out before the copies go in, and the drop index
+                // moves down by the number of them that were before it. Mono's Items.Insert
+                // leaves the selected indices where they were, so a removal after the insert
+                // would hit other rows.
+                bool reorder = source == this && drgevent.Effect == DragDropEffects.Move;
+                if (reorder)
+                    this.RemoveSelectedItems(ref index);
                 // dropIndex keeps the start of the inserted block, because index moves forward
                 // during the insert loop.
                 int dropIndex = index;
@@ -240,27 +252,16 @@ namespace IxneMex.MultiDragListBox
 
                 // initialize default operation
                 DropOperation op;
-                // Move covers both a reorder and a move from another list. The originals are
-                // removed after the copies are inserted, so removals before the block shift its
-                // start.
-                if (drgevent.Effect == DragDropEffects.Move)
+                if (reorder)
+                {
+                    op = DropOperation.Reorder;
+                }
+                else if (drgevent.Effect == DragDropEffects.Move)
                 {
                     // remove drag items from old list
                     int indexToAdjust = dropIndex;
                     source.RemoveSelectedItems(ref indexToAdjust);
-
-                    // is that owner?
-                    if (source == this)
-                    {
-                        // For a reorder, the originals were in this list, so the block start moves
-                        // down by the number of removed items that were before it.
-                        dropIndex = indexToAdjust;
-                        op = DropOperation.Reorder;
-                    }
-                    else
-                    {
-                        op = DropOperation.MoveToHere;
-                    }
+                    op = DropOperation.MoveToHere;
                 }
                 else
                 {
@@ -438,8 +439,11 @@ namespace IxneMex.MultiDragListBox
         {
             try
             {
-                // raise the base event then support multiple-item dragging
-                base.OnMouseMove(e);
+                // raise the base event then support multiple-item dragging. Mono's ListBox
+                // stretches the selection over each move while its button counts as held, even
+                // once a drag is armed or running, so those moves are kept from it.
+                if (_dragOriginBox == Rectangle.Empty && !_dragging)
+                    base.OnMouseMove(e);
 
                 // if the mouse left is down and the drag area is valid and the mouse has left that area then drag
                 if (_dragOriginBox != Rectangle.Empty && !_dragOriginBox.Contains(e.X, e.Y))
@@ -450,7 +454,9 @@ namespace IxneMex.MultiDragListBox
                     // moves to this control while DoDragDrop runs (Mono's does) would otherwise
                     // start a second, nested drag.
                     _dragOriginBox = System.Drawing.Rectangle.Empty;
+                    _dragging = true;
                     DoDragDrop(dragData, DragDropEffects.All);
+                    _dragging = false;
                 }
             }
             catch (Exception ex)
