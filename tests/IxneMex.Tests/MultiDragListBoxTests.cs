@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using IxneMex.MultiDragListBox;
 using Xunit;
@@ -24,10 +26,16 @@ namespace IxneMex.Tests
                 form.Controls.Add(this);
             }
 
+            /// <summary>The screen point at which a drop lands before the item at index.</summary>
+            public Point DropPoint(int index)
+            {
+                return PointToScreen(new Point(2, index < Items.Count ? GetItemRectangle(index).Top + 1 : ClientRectangle.Bottom - 1));
+            }
+
             /// <summary>Drags the source's selection over this list and drops it before the item at index.</summary>
             public DragDropEffects Drop(IDragDropSource source, int index, int keyState = 1)
             {
-                Point target = PointToScreen(new Point(2, index < Items.Count ? GetItemRectangle(index).Top + 1 : ClientRectangle.Bottom - 1));
+                Point target = DropPoint(index);
                 DragEventArgs drag = new DragEventArgs(new DataObject("IDragDropSource", source), keyState, target.X, target.Y, DragDropEffects.All, DragDropEffects.None);
                 OnDragEnter(drag);
                 OnDragOver(drag);
@@ -63,6 +71,53 @@ namespace IxneMex.Tests
                 Assert.Equal(new[] { "a", "d", "b", "c" }, list.Contents);
                 Assert.Equal(new[] { 2, 3 }, list.SelectedIndices.Cast<int>());
                 Assert.Equal(DropOperation.Reorder, list.Drops.Single());
+            }
+        }
+
+        /// <summary>
+        /// A real mouse drag, given to the X server with xdotool: press on the item at index from,
+        /// move in steps, release where a drop lands before the item at index to. Mono's own
+        /// ListBox mouse handling and drag loop see it as they see a user's.
+        /// </summary>
+        private static void MouseDrag(DragListBox list, int from, int to)
+        {
+            Rectangle item = list.RectangleToScreen(list.GetItemRectangle(from));
+            Point press = new Point(item.Left + 20, item.Top + item.Height / 2);
+            int releaseY = list.DropPoint(to).Y;
+            string moves = "";
+            for (int k = 1; k <= 6; k++)
+                moves += " mousemove " + (press.X + 3) + " " + (press.Y + (releaseY - press.Y) * k / 6) + " sleep 0.1";
+            using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", "mousemove " + press.X + " " + press.Y + " sleep 0.2 mousedown 1 sleep 0.2"
+                + " mousemove " + (press.X + 2) + " " + (press.Y + 1) + " sleep 0.1" + moves + " sleep 0.2 mouseup 1") { UseShellExecute = false }))
+            {
+                Stopwatch waited = Stopwatch.StartNew();
+                while ((!xdotool.HasExited || list.Drops.Count == 0) && waited.ElapsedMilliseconds < 10000)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(new[] { 1 }, 4, "Alpha,Charlie,Delta,Bravo,Echo,Foxtrot", "Bravo")]
+        [InlineData(new[] { 4 }, 1, "Alpha,Echo,Bravo,Charlie,Delta,Foxtrot", "Echo")]
+        [InlineData(new[] { 1, 3 }, 6, "Alpha,Charlie,Echo,Foxtrot,Bravo,Delta", "Bravo,Delta")]
+        public void MouseDragReordersTheSelectionPressedOn(int[] selected, int to, string contents, string dropped)
+        {
+            using (Form form = NewForm())
+            {
+                DragListBox list = new DragListBox(form, "Alpha", "Bravo", "Charlie", "Delta", "Echo", "Foxtrot");
+                List<object> droppedItems = new List<object>();
+                list.Dropped += delegate(object sender, DroppedEventArgs e) { droppedItems.AddRange(e.DroppedItems); };
+                foreach (int index in selected)
+                    list.SetSelected(index, true);
+
+                MouseDrag(list, selected.Last(), to);
+
+                Assert.Equal(contents, string.Join(",", list.Contents));
+                Assert.Equal(DropOperation.Reorder, list.Drops.Single());
+                Assert.Equal(dropped, string.Join(",", droppedItems));
             }
         }
 
