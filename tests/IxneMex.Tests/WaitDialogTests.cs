@@ -76,7 +76,9 @@ namespace IxneMex.Tests
                 dialog.showWaitDialog(parent, splash);
 
                 Assert.True(Within(() => dialog.Visible));
-                Assert.Same(splash, ((PictureBox)dialog.Controls.Cast<Control>().Single()).Image);
+                PictureBox picture = (PictureBox)dialog.Controls.Cast<Control>().Single();
+                Assert.Same(splash, picture.Image);
+                Assert.True(dialog.ClientRectangle.Contains(picture.Bounds), picture.Bounds + " lies outside the client area " + dialog.ClientRectangle);
                 dialog.hideWaitDialog();
                 Assert.True(Within(() => dialog.IsDisposed));
             }

@@ -95,7 +95,7 @@ namespace IxneMex.General
             pb.Image = splashScreenImage;
             this.Controls.Add(pb);
 
-            this.Size = pb.Size;
+            this.ClientSize = pb.Size;
             this.parentForm = parentForm;
 
             this.showDialogBackgroundWorker.RunWorkerAsync();
