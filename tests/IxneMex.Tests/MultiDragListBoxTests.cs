@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using IxneMex.MultiDragListBox;
 using Xunit;
@@ -89,14 +88,7 @@ namespace IxneMex.Tests
                 moves += " mousemove " + (press.X + 3) + " " + (press.Y + (releaseY - press.Y) * k / 6) + " sleep 0.1";
             using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", "mousemove " + press.X + " " + press.Y + " sleep 0.2 mousedown 1 sleep 0.2"
                 + " mousemove " + (press.X + 2) + " " + (press.Y + 1) + " sleep 0.1" + moves + " sleep 0.2 mouseup 1") { UseShellExecute = false }))
-            {
-                Stopwatch waited = Stopwatch.StartNew();
-                while ((!xdotool.HasExited || list.Drops.Count == 0) && waited.ElapsedMilliseconds < 10000)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
-            }
+                WaitDialogTests.Within(() => xdotool.HasExited && list.Drops.Count > 0);
         }
 
         [Theory]

@@ -11,7 +11,7 @@ namespace IxneMex.Tests
 {
     public class WaitDialogTests
     {
-        private static bool Within(Func<bool> condition)
+        internal static bool Within(Func<bool> condition)
         {
             Stopwatch waited = Stopwatch.StartNew();
             while (!condition() && waited.ElapsedMilliseconds < 5000)
