@@ -58,7 +58,7 @@ namespace IxneMex.License
 		public LicenseUtil(bool vistaCompliance)
 		{
 			_vistaCompliance = vistaCompliance;
-			string workingPath = DetermineAppPath(false);
+			string workingPath = DetermineAppPath(vistaCompliance);
 			errorLogger = new Logger(workingPath + "\\LicenseUtilLog.txt");
 		}
 		
@@ -82,7 +82,7 @@ namespace IxneMex.License
 			}
 			else if(workingPath.ToUpper().EndsWith("\\OUT"))
 			{
-				workingPath = workingPath.Substring(0, workingPath.LastIndexOf("TestResults")+11);
+				workingPath = workingPath.Substring(0, workingPath.ToUpper().LastIndexOf("TESTRESULTS")+11);
 			}
 	
 			return workingPath;
@@ -109,7 +109,7 @@ namespace IxneMex.License
 					IPAddress ipAddr = iphe.AddressList[0];
 					IPEndPoint ipe = new IPEndPoint(ipAddr, port);
 						
-					curSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+					curSocket = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 					curSocket.Connect(ipe);
 						
 					// setup the send and receive timeouts
@@ -120,6 +120,8 @@ namespace IxneMex.License
 				}
 				catch
 				{
+					if(curSocket != null)
+						curSocket.Close();
 					curSocket = null;
 				}
 				attempt += 1;
@@ -270,6 +272,11 @@ namespace IxneMex.License
 				
 				return "FAILED! " + e.StackTrace;
 			}
+			finally
+			{
+				if(socket != null)
+					socket.Close();
+			}
 		}
 
 		
@@ -312,6 +319,11 @@ namespace IxneMex.License
 				errorLogger.recordMsg("ERROR in validateConcurrentLicense(): " + e.Message + "\n" + e.StackTrace);
 				
 				return "FAILED! " + e.StackTrace;
+			}
+			finally
+			{
+				if(socket != null)
+					socket.Close();
 			}
 		}
 
@@ -357,6 +369,11 @@ namespace IxneMex.License
 				
 				return "FAILED! " + e.StackTrace;
 			}
+			finally
+			{
+				if(socket != null)
+					socket.Close();
+			}
 		}
 
 		
@@ -398,6 +415,11 @@ namespace IxneMex.License
 				errorLogger.recordMsg("ERROR in queryLicenseUsageSummary(): " + e.Message + "\n" + e.StackTrace);
 				
 				return "FAILED! " + e.StackTrace;
+			}
+			finally
+			{
+				if(socket != null)
+					socket.Close();
 			}
 		}
 
@@ -442,6 +464,11 @@ namespace IxneMex.License
 				errorLogger.recordMsg("ERROR in requestLicenses(): " + e.Message + "\n" + e.StackTrace);
 				
 				return "FAILED! " + e.StackTrace;
+			}
+			finally
+			{
+				if(socket != null)
+					socket.Close();
 			}
 		}
 		#endregion License Server message routines

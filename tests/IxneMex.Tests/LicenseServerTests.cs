@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using IxneMex.General;
 using IxneMex.License;
+using IxneMex.Stubs;
 using Xunit;
 
 namespace IxneMex.Tests
@@ -283,6 +286,16 @@ namespace IxneMex.Tests
             }
         }
 
+        // This side's connections to the concurrent-license server port that are still open
+        // (established, or closed by the server only), from the kernel's tables.
+        private static int OpenConnectionsToLicenseServer()
+        {
+            string port = ":" + LicenseUtil.LICENSE_SERVER_PORT.ToString("X4");
+            return new[] { "/proc/net/tcp", "/proc/net/tcp6" }.Where(File.Exists).SelectMany(File.ReadAllLines)
+                .Select(line => line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                .Count(fields => fields[2].EndsWith(port) && (fields[3] == "01" || fields[3] == "08"));
+        }
+
         [Fact]
         public void UsageSummaryAndLicenseRequestsGiveTheServerAnswer()
         {
@@ -293,6 +306,16 @@ namespace IxneMex.Tests
                              licenseUtil.queryLicenseUsageSummary("127.0.0.1"));
                 Assert.Equal("FAILED! The concurrent-license server stand-in refuses MESSAGE_REFRESH_LICENSE_RECORD_FILE (license.example, KEY-1).",
                              licenseUtil.requestLicenses("localhost", "license.example", "KEY-1"));
+                Assert.Equal(0, OpenConnectionsToLicenseServer());
+            }
+            // A server address of the IPv6 loopback, where the machine has IPv6.
+            if (Socket.OSSupportsIPv6)
+            {
+                using (new LicenseServerStandIn(IPAddress.IPv6Loopback, 48080, null))
+                {
+                    Assert.Equal("FAILED! The concurrent-license server stand-in refuses MESSAGE_CONCURRENT_LICENSE_USAGE_SUMMARY ().",
+                                 licenseUtil.queryLicenseUsageSummary("::1"));
+                }
             }
             Assert.Equal("FAILED! Unable to connect to license server.", licenseUtil.queryLicenseUsageSummary(StandIn.Nowhere));
             Assert.Equal("FAILED! Unable to connect to license server.", licenseUtil.requestLicenses(StandIn.Nowhere, "license.example", "KEY-1"));
