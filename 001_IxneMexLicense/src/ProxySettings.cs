@@ -18,7 +18,8 @@ namespace IxneMex.License
         private Button buttonCancel;
 
         /// <summary>
-        /// Constructor that shows the stored proxy address, or the system default proxy when none is stored.
+        /// Constructor that shows the stored proxy address, or the system default proxy when none is
+        /// stored. With a direct connection the system has no proxy, and the box stays empty.
         /// </summary>
         public ProxySettings(PropertiesBase properties)
         {
@@ -28,7 +29,10 @@ namespace IxneMex.License
 
             if (String.IsNullOrEmpty(_properties.getProperty("proxyAddress").Trim()))
             {
-                textBoxAddress.Text = WebRequest.DefaultWebProxy.GetProxy(new Uri("http://www.proxycheck.example")).AbsoluteUri;
+                // The lookup gives back the address asked about when it goes direct.
+                Uri proxyCheck = new Uri("http://www.proxycheck.example");
+                Uri systemProxy = WebRequest.DefaultWebProxy.GetProxy(proxyCheck);
+                textBoxAddress.Text = systemProxy == proxyCheck ? "" : systemProxy.AbsoluteUri;
             }
             else
             {

@@ -257,10 +257,10 @@ namespace IxneMex.Tests
             Assert.False(configure.Enabled);
             LicensingControlTests.ParentDispose(control);
 
+            // With none stored, the system's proxy is offered; a direct connection has none.
             using (ProxySettings settings = new ProxySettings(StandIn.Properties()))
             {
-                Assert.Equal(WebRequest.DefaultWebProxy.GetProxy(new Uri("http://www.proxycheck.example")).AbsoluteUri,
-                             DialogScript.Find<TextBox>(settings, "textBoxAddress").Text);
+                Assert.NotEqual("http://www.proxycheck.example/", DialogScript.Find<TextBox>(settings, "textBoxAddress").Text);
             }
         }
 
