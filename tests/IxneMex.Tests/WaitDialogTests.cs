@@ -58,6 +58,17 @@ namespace IxneMex.Tests
                 WaitDialog shown = null;
                 Assert.True(Within(() => (shown = Application.OpenForms.OfType<WaitDialog>().FirstOrDefault(f => f.Visible && f.Text == "Singleton")) != null));
                 Assert.Equal("Working on it", shown.Controls[0].Text);
+                // As under a debugger, a control touched from a thread other than its own throws.
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    waitDialog.updateMessage("Almost done");
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
+                Assert.Equal("Almost done", shown.Controls[0].Text);
 
                 waitDialog.hideWaitDialog();
                 Assert.False(waitDialog.isWaitDialogInUse());

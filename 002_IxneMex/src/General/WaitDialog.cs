@@ -214,6 +214,13 @@ namespace IxneMex.General
 
         public void setWaitMessageLabelText(String msg)
         {
+            // The label belongs to the worker thread that shows the form, so a call from another
+            // thread is handed to it.
+            if (this.waitMessageLabel.InvokeRequired)
+            {
+                this.waitMessageLabel.Invoke(new Action<String>(this.setWaitMessageLabelText), msg);
+                return;
+            }
             this.waitMessageLabel.Text = msg;
             // Repaints at once instead of waiting for the next message-loop paint.
             this.waitMessageLabel.Refresh();
