@@ -75,9 +75,14 @@ namespace IxneMex.General
                 // fetched while reading.
                 xmlReader.XmlResolver = null;
 
-                propertiesXMLDocument.Load(xmlReader);
-
-                fs.Close();
+                try
+                {
+                    propertiesXMLDocument.Load(xmlReader);
+                }
+                finally
+                {
+                    fs.Close();
+                }
             }
             else
             {
