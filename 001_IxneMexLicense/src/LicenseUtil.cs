@@ -136,16 +136,16 @@ namespace IxneMex.License
 		public MessagePacket receiveMessage(Socket curSocket)
 		{
 			int count = 0;
-			byte[] buffer1 = new byte[1000000]; // Big bucket to catch bytes
+			byte[] buffer = new byte[1000000]; // Big bucket to catch bytes
 			
-			while(((count < MESSAGE_TERMINATOR.Length) || (!Encoding.ASCII.GetString(buffer1, 
+			while(((count < MESSAGE_TERMINATOR.Length) || (!Encoding.ASCII.GetString(buffer, 
 			                                                                          (count - MESSAGE_TERMINATOR.Length), 
 			                                                                          MESSAGE_TERMINATOR.Length).Equals(MESSAGE_TERMINATOR)))
 			      &&
 			      ((!curSocket.Poll(1, SelectMode.SelectRead)) || (curSocket.Available != 0)))
 			{
 				// if execution reaches this loop, we is still waiting for some more bytes.
-				count += curSocket.Receive(buffer1, count, curSocket.Available, SocketFlags.None);
+				count += curSocket.Receive(buffer, count, curSocket.Available, SocketFlags.None);
 			}
 			
 			// send an acknowledgement for the data's arrival 
@@ -153,10 +153,10 @@ namespace IxneMex.License
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new MessagePacketBinder();
-			MemoryStream ms = new MemoryStream(buffer1, 0, buffer1.Length - MESSAGE_TERMINATOR.Length);
+			MemoryStream ms = new MemoryStream(buffer, 0, buffer.Length - MESSAGE_TERMINATOR.Length);
 			
 			// decode the bytes into a MessagePacket object
-			MessagePacket msg  = (MessagePacket)(bf.Deserialize(ms));
+			MessagePacket msg = (MessagePacket)bf.Deserialize(ms);
 			
 			// decode the bytes into a MessagePacket object
 			msg.decode();
@@ -215,8 +215,8 @@ namespace IxneMex.License
 					send += curSocket.Send(Encoding.ASCII.GetBytes(MESSAGE_TERMINATOR));
 					
 					// Receive acknowledgement sent back from server
-					int ssRef = curSocket.Receive(res, MESSAGE_ACKNOWLEDGEMENT.Length, SocketFlags.None);
-					confirmed = (Encoding.ASCII.GetString(res, 0, ssRef).StartsWith(MESSAGE_ACKNOWLEDGEMENT));
+					int received = curSocket.Receive(res, MESSAGE_ACKNOWLEDGEMENT.Length, SocketFlags.None);
+					confirmed = (Encoding.ASCII.GetString(res, 0, received).StartsWith(MESSAGE_ACKNOWLEDGEMENT));
 				}
 				catch(Exception e)
 				{
@@ -339,7 +339,7 @@ namespace IxneMex.License
 				msg.clear();
 				msg.messageType = MESSAGE_CHECKOUT_CONCURRENT_LICENSE;
 				msg.messageItemList.Add(machineIdentifier);
-				msg.messageItemList.Add(WindowsIdentity.GetCurrent().Name.ToString() + ":" + Environment.MachineName);
+				msg.messageItemList.Add(WindowsIdentity.GetCurrent().Name + ":" + Environment.MachineName);
 				
 				// connect to the license server
 				socket = connectToSocket(socket, licenseServerAddress, LICENSE_SERVER_PORT, DEFAULT_RETRY_ATTEMPTS);
@@ -506,7 +506,7 @@ namespace IxneMex.License
 			
 			public MessagePacket(String [] messageItems)
 			{
-				messageType = messageItems[0].ToString();
+				messageType = messageItems[0];
 				
 				for(int i = 1; i < messageItems.Length - 1; i += 1)
 				{
