@@ -271,14 +271,14 @@ namespace IxneMex.License
                 licenseRequest.serverAddress = serverAddressTextBox.Text;
                 licenseRequest.licenseSource = licenseSourceInternetRadioButton.Checked ? "EXTERNAL" : "INTERNAL";
                 licenseRequest.requiredMetaData = requiredMetaData;
-                bool flag = true;
-                // The flag is false whenever a manual license URL is configured, and it is passed
-                // to the controller along with the request.
+                bool showConnectionException = true;
+                // A connection error is not shown when a manual license URL is configured, because
+                // the manual link is offered instead.
                 if (this.ManualLicenseUrl != null)
                 {
-                    flag = false;
+                    showConnectionException = false;
                 }
-                if (licensingController.checkoutLicense(this.ParentForm, properties, waitDialog, licenseRequest, flag))
+                if (licensingController.checkoutLicense(this.ParentForm, properties, waitDialog, licenseRequest, showConnectionException))
                 {
                     // The evaluation flag is set before the delegate runs, so listeners that read
                     // IsEvaluationVersion see the new value. The panel is refreshed afterwards.
