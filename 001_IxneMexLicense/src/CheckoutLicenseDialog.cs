@@ -252,7 +252,7 @@ namespace IxneMex.License {
             this.standaloneLicenseRadioButton.Size = new System.Drawing.Size(240, 16);
             this.standaloneLicenseRadioButton.TabIndex = 2;
             this.standaloneLicenseRadioButton.Text = "Standalone";
-            this.standaloneLicenseRadioButton.CheckedChanged += new System.EventHandler(this.permanantLicenseRadioButton_CheckedChanged);
+            this.standaloneLicenseRadioButton.CheckedChanged += new System.EventHandler(this.standaloneLicenseRadioButton_CheckedChanged);
             // 
             // networkLicenseRadioButton
             // 
@@ -484,7 +484,7 @@ namespace IxneMex.License {
         /// dialog. The warning is skipped in permanent-only mode, where the choice is made
         /// automatically.
         /// </summary>
-        private void permanantLicenseRadioButton_CheckedChanged(object sender, System.EventArgs e) {
+        private void standaloneLicenseRadioButton_CheckedChanged(object sender, System.EventArgs e) {
             if (standaloneLicenseRadioButton.Checked && !permanentOnlyMode) {
                 MessageBox.Show("Please NOTE that once a Permanant license is checked out it can only be checked in by Northwind Labs tech support.",
                         "Checkout " + applicationName + " License",

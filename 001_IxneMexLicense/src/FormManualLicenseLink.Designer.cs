@@ -47,7 +47,7 @@ namespace IxneMex.License {
             this.linkLabelUrl.TabIndex = 1;
             this.linkLabelUrl.TabStop = true;
             this.linkLabelUrl.Text = "linkLabel1";
-            this.linkLabelUrl.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabelUrl.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelUrl_LinkClicked);
             // 
             // buttonOK
             // 

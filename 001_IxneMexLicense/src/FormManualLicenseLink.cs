@@ -25,7 +25,7 @@ namespace IxneMex.License {
             textBoxMachineIdentifier.Text = machineIdentifier;
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
+        private void linkLabelUrl_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
             // The link target is opened through the shell, which hands a URL to the default
             // browser.
             System.Diagnostics.ProcessStartInfo linkProcessInfo = new System.Diagnostics.ProcessStartInfo(e.Link.LinkData.ToString());
