@@ -71,7 +71,7 @@ namespace IxneMex.MultiDragListBox
         /// Passed by ref so the implementation can update the caller's row index after removing
         /// rows.
         /// </summary>
-        void RemoveSelectedItems(ref int rowIndexToAjust);
+        void RemoveSelectedItems(ref int itemIndexToAdjust);
         void OnDropped(DroppedEventArgs e);
     }
 }
