@@ -203,8 +203,8 @@ namespace IxneMex.General
                 // With the parent at X 100 and 800 wide and the dialog 400 wide, X is 100 + 400 -
                 // 200 = 300.
                 this.Location = new System.Drawing.Point
-                    (this.parentForm.Location.X + (int)((double)this.parentForm.Size.Width / 2) - (int)((double)this.Width / 2),
-                    this.parentForm.Location.Y + (int)((double)this.parentForm.Size.Height / 2) - (int)((double)this.Height / 2));
+                    (this.parentForm.Location.X + this.parentForm.Size.Width / 2 - this.Width / 2,
+                    this.parentForm.Location.Y + this.parentForm.Size.Height / 2 - this.Height / 2);
             }
             else
             {
