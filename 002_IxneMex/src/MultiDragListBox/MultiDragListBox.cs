@@ -544,7 +544,7 @@ namespace IxneMex.MultiDragListBox
             int drop = this.IndexFromPoint(0, yClient);
 
             // if no item then drop after all other items
-            if (drop == -1)
+            if (drop == NoMatches)
                 return this.Items.Count;
 
             // return the item
