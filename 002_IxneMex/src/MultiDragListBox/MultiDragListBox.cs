@@ -455,8 +455,14 @@ namespace IxneMex.MultiDragListBox
                     // start a second, nested drag.
                     _dragOriginBox = System.Drawing.Rectangle.Empty;
                     _dragging = true;
-                    DoDragDrop(dragData, DragDropEffects.All);
-                    _dragging = false;
+                    try
+                    {
+                        DoDragDrop(dragData, DragDropEffects.All);
+                    }
+                    finally
+                    {
+                        _dragging = false;
+                    }
                 }
             }
             catch (Exception ex)
